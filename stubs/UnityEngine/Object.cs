@@ -120,6 +120,7 @@ namespace UnityEngine
         internal void Unload()
         {
             destroyed = true;
+            components.ForEach(c => c.destroyed = true);
             live.Remove(this);
             transform.parent?.children.Remove(transform);
             foreach (Transform child in transform.children.ToList()) child.gameObject.Unload();
