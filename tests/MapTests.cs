@@ -78,7 +78,7 @@ public class MapTests
         Player.transform.position = new Vector3(6, 0, 3);
         Scenes.Run("wait 100");
         Assert.Equal(new Vector3(6, 5, 3).ToString(), camera.position.ToString());
-        Player.transform.position = new Vector3(12, 0, 0);
+        Player.transform.position = new Vector3(11, 0, 0);
         Scenes.Run("wait 100");
         Assert.Equal(new Vector3((16 - 7) * 0.8f, 5, 2.8f).ToString(), camera.position.ToString());
     }
