@@ -110,6 +110,6 @@ namespace UnityEngine
     public static class Resources
     {
         public static T Load<T>(string path) where T : TextAsset =>
-            (T)new TextAsset { name = path, text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt")) };
+            (T)new TextAsset { text = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Resources", path + ".txt")) };
     }
 }
