@@ -20,9 +20,11 @@ namespace UnityEngine
         internal Vector3 Max => transform.position + center + size / 2;
 
         /// <summary>Faces that only touch do not overlap: it takes more than a rounding error.</summary>
-        internal bool Overlaps(BoxCollider o) =>
-            Min.x < o.Max.x - Physics.skin && o.Min.x < Max.x - Physics.skin && Min.y < o.Max.y - Physics.skin
-            && o.Min.y < Max.y - Physics.skin && Min.z < o.Max.z - Physics.skin && o.Min.z < Max.z - Physics.skin;
+        internal bool Overlaps(BoxCollider o) => OverlapsFromAbove(o) && Min.y < o.Max.y - Physics.skin && o.Min.y < Max.y - Physics.skin;
+
+        /// <summary>Overlaps on x and z: their footprints overlap.</summary>
+        internal bool OverlapsFromAbove(BoxCollider o) =>
+            Min.x < o.Max.x - Physics.skin && o.Min.x < Max.x - Physics.skin && Min.z < o.Max.z - Physics.skin && o.Min.z < Max.z - Physics.skin;
     }
 
     public struct RaycastHit
@@ -82,8 +84,7 @@ namespace UnityEngine
                 body.transform.position += body.velocity * Time.fixedDeltaTime;
                 if (own is null || own.isTrigger || body.velocity.y >= 0) continue;
                 float[] faces = SolidsAround(body)
-                    .Where(c => c.Max.y <= bottom + skin && c.Max.y > own.Min.y && c.Min.x < own.Max.x - skin && own.Min.x < c.Max.x - skin
-                        && c.Min.z < own.Max.z - skin && own.Min.z < c.Max.z - skin)
+                    .Where(c => c.Max.y <= bottom + skin && c.Max.y > own.Min.y && own.OverlapsFromAbove(c))
                     .Select(c => c.Max.y).ToArray();
                 if (faces.Length == 0) continue;
                 Vector3 p = body.transform.position;
