@@ -26,7 +26,7 @@ public class CameraFollow : MonoBehaviour
 
         if(height.z < (2.8f + height.y - 5))
         {
-            height.z = 2.8f + (height.y - 5) / 2;
+            height.z = 2.8f + height.y - 5;
         }
 
         // Right edge clamp scaled by 0.8 world units per map cell; for a map width of 27 at height
@@ -38,7 +38,7 @@ public class CameraFollow : MonoBehaviour
 
         if (height.z > ((map.height - 4) * 0.8f - (height.y - 5)))
         {
-            height.z = (map.height - 4) * 0.8f - (height.y - 5) / 2;
+            height.z = (map.height - 4) * 0.8f - (height.y - 5);
         }
 
         // The first frame snaps to the target so the camera does not sweep in from its scene

@@ -380,7 +380,7 @@ public class Controller : MonoBehaviour
                     GameObject.Find("absorbSound").GetComponent<AudioSource>().Play();
                 }
                 // The prey shrinks while the player darkens; the swap happens when red reaches 0.
-                absorb.transform.localScale -= new Vector3(absorb.transform.localScale.x > 0 ? 1 : 1, absorb.transform.localScale.y > 0 ? 1 : 1) * Time.deltaTime * 2;
+                absorb.transform.localScale -= new Vector3(absorb.transform.localScale.x > 0 ? 1 : -1, absorb.transform.localScale.y > 0 ? 1 : -1) * Time.deltaTime * 2;
                 GetComponentInChildren<SpriteRenderer>().color -= new Color(2, 2, 0, 0.5f) * Time.deltaTime * 2;
             }
             else
@@ -501,15 +501,13 @@ public class Controller : MonoBehaviour
         {
             if (state >= e_state.RAT)
             {
-                // This checks the sum of the axes, so diagonal inputs that cancel out, such as
-                // (1,-1), do not update facing.
-                if (Mathf.Abs(Input.GetAxis("Horizontal") + Input.GetAxis("Vertical")) > 0.01f)
+                if (Mathf.Abs(Input.GetAxis("Horizontal")) + Mathf.Abs(Input.GetAxis("Vertical")) > 0.01f)
                 {
                     transform.localScale = new Vector3(Input.GetAxis("Horizontal") > 0 ? -1 : 1, Input.GetAxis("Vertical") <= 0 && !GetComponentInChildren<Animator>().GetBool("side") && (state == e_state.RAT || state == e_state.BIRD) ? -1 : 1, 1);
                 }
             }
 
-            if (Mathf.Abs(Input.GetAxis("Horizontal") + Input.GetAxis("Vertical")) > 0.1f)
+            if (Mathf.Abs(Input.GetAxis("Horizontal")) + Mathf.Abs(Input.GetAxis("Vertical")) > 0.1f)
             {
                 GetComponentInChildren<Animator>().SetBool("isWalking", true);
             }

@@ -37,8 +37,11 @@ public class fireball : MonoBehaviour
             if(c.GetComponent<Controller>()!=null)
             {
                 c.GetComponent<Controller>().DoDamage(damage);
-                // The hit character turns on the caster.
-                c.GetComponent<Controller>().target = par.gameObject;
+                // The hit character turns on the caster, if it is still there.
+                if (par != null)
+                {
+                    c.GetComponent<Controller>().target = par.gameObject;
+                }
             }
         }
         Debug.Log(c.gameObject.name);
