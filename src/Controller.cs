@@ -81,8 +81,7 @@ public class Controller : MonoBehaviour
                         // A target within 2 units is kept; beyond that, a nearer prey replaces it.
                         if (tardist.magnitude > 2)
                         {
-                            Vector3 crdist = target.transform.position - transform.position;
-                            if (crdist.magnitude > (cr.transform.position - transform.position).magnitude)
+                            if (tardist.magnitude > (cr.transform.position - transform.position).magnitude)
                                 target = cr.gameObject;
                         }
                     }
@@ -133,7 +132,7 @@ public class Controller : MonoBehaviour
                     // Facing comes from the animator flags: side uses the scale sign, otherwise
                     // back means forward and front means back.
                     attackDir = GetComponentInChildren<Animator>().GetBool("side") ? (transform.localScale.x > 0 ? Vector3.left : Vector3.right) : GetComponentInChildren<Animator>().GetBool("back") ? Vector3.forward : Vector3.back;
-                    GameObject attack = Instantiate(slash, transform.position + attackDir / 1.5f, Quaternion.Euler(90, 0, GetComponentInChildren<Animator>().GetBool("side") ? (transform.localScale.x > 0 ? 90 : -90) : (GetComponentInChildren<Animator>().GetBool("back") ? 0 : 180))) as GameObject;
+                    GameObject attack = Instantiate(slash, transform.position + attackDir / 1.5f, Quaternion.Euler(90, 0, GetComponentInChildren<Animator>().GetBool("side") ? (transform.localScale.x > 0 ? 90 : -90) : (GetComponentInChildren<Animator>().GetBool("back") ? 0 : 180)));
                     attack.GetComponent<fireball>().par = this.transform;
                     attack.GetComponent<fireball>().dir = attackDir;
                     atkCd = 0.8f;
@@ -186,7 +185,7 @@ public class Controller : MonoBehaviour
                             GameObject.Find("slashSound").GetComponent<AudioSource>().Play();
                         }
                         attackDir = GetComponentInChildren<Animator>().GetBool("side") ? (transform.localScale.x > 0 ? Vector3.left : Vector3.right) : GetComponentInChildren<Animator>().GetBool("back") ? Vector3.forward : Vector3.back;
-                        GameObject attack = Instantiate(slash, transform.position + attackDir, Quaternion.Euler(90, 0, GetComponentInChildren<Animator>().GetBool("side") ? (transform.localScale.x > 0 ? 90 : -90) : (GetComponentInChildren<Animator>().GetBool("back") ? 0 : 180))) as GameObject;
+                        GameObject attack = Instantiate(slash, transform.position + attackDir, Quaternion.Euler(90, 0, GetComponentInChildren<Animator>().GetBool("side") ? (transform.localScale.x > 0 ? 90 : -90) : (GetComponentInChildren<Animator>().GetBool("back") ? 0 : 180)));
                         attack.transform.parent = transform;
                         // Rats deal 1 damage and kobolds 2.
                         attack.GetComponent<Slash>().damage = state == e_state.RAT ? 1 : 2;
@@ -358,7 +357,7 @@ public class Controller : MonoBehaviour
                 PlayerPrefs.SetInt("state", (int)state);
                 PlayerPrefs.SetFloat("jump", jump);
                 PlayerPrefs.SetFloat("speed", speed);
-                PlayerPrefs.SetInt("health", 1);
+                PlayerPrefs.SetInt("health", health);
                 transform.localScale = new Vector3(1, 1, 1);
                 GetComponentInChildren<SpriteRenderer>().color = new Color(1, 1, 1, 1);
             }
@@ -426,7 +425,7 @@ public class Controller : MonoBehaviour
                 if (state == e_state.RAT || state == e_state.KOBOLD)
                 {
                     Vector3 attackDir = GetComponentInChildren<Animator>().GetBool("side") ? (transform.localScale.x > 0 ? Vector3.left : Vector3.right) : GetComponentInChildren<Animator>().GetBool("back") ? Vector3.forward : Vector3.back;
-                    GameObject attack = Instantiate(slash, transform.position + attackDir, Quaternion.Euler(90, 0, GetComponentInChildren<Animator>().GetBool("side") ? (transform.localScale.x > 0 ? 90 : -90) : (GetComponentInChildren<Animator>().GetBool("back") ? 0 : 180))) as GameObject;
+                    GameObject attack = Instantiate(slash, transform.position + attackDir, Quaternion.Euler(90, 0, GetComponentInChildren<Animator>().GetBool("side") ? (transform.localScale.x > 0 ? 90 : -90) : (GetComponentInChildren<Animator>().GetBool("back") ? 0 : 180)));
                     attack.transform.parent = transform;
                     attack.GetComponent<Slash>().damage = state == e_state.RAT ? 1 : 2;
                     atkCd = 1;
@@ -436,7 +435,7 @@ public class Controller : MonoBehaviour
                 if(state == e_state.MAGE)
                 {
                     Vector3 attackDir = GetComponentInChildren<Animator>().GetBool("side") ? (transform.localScale.x > 0 ? Vector3.left : Vector3.right) : GetComponentInChildren<Animator>().GetBool("back") ? Vector3.forward : Vector3.back;
-                    GameObject attack = Instantiate(slash, transform.position + attackDir, Quaternion.Euler(90, 0, GetComponentInChildren<Animator>().GetBool("side") ? (transform.localScale.x > 0 ? 90 : -90) : (GetComponentInChildren<Animator>().GetBool("back") ? 0 : 180))) as GameObject;
+                    GameObject attack = Instantiate(slash, transform.position + attackDir, Quaternion.Euler(90, 0, GetComponentInChildren<Animator>().GetBool("side") ? (transform.localScale.x > 0 ? 90 : -90) : (GetComponentInChildren<Animator>().GetBool("back") ? 0 : 180)));
                     attack.GetComponent<fireball>().par = this.transform;
                     attack.GetComponent<fireball>().dir = attackDir;
                     atkCd = 0.8f;
