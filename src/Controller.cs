@@ -20,7 +20,7 @@ public class Controller : MonoBehaviour
     public float jump = 5;
     public int health = 1;
     int jumpCd = 0;
-    float frameOnAir = 0;
+    float airTime = 0;
     public e_state state;
     public bool isNpc;
     /// <summary>
@@ -202,11 +202,11 @@ public class Controller : MonoBehaviour
     /// Damage is ignored while invincible; a hit that does not kill grants 40 frames of
     /// invincibility.
     /// </summary>
-    public void DoDamage(int d)
+    public void DoDamage(int damage)
     {
         if (invinc <= 0)
         {
-            health -= d;
+            health -= damage;
             if (!GameObject.Find("hitSound").GetComponent<AudioSource>().isPlaying)
             {
                 GameObject.Find("hitSound").GetComponent<AudioSource>().Play();
@@ -297,7 +297,7 @@ public class Controller : MonoBehaviour
         }
         if (!onGround)
         {
-            frameOnAir += Time.deltaTime;
+            airTime += Time.deltaTime;
         }
         else
         {
@@ -305,7 +305,7 @@ public class Controller : MonoBehaviour
             // instant re-jump off the ground.
             if (jumpCd <= 10)
             {
-                frameOnAir = 0;
+                airTime = 0;
             }
             
         }
@@ -447,13 +447,13 @@ public class Controller : MonoBehaviour
         {
             // Coyote time: a jump is allowed within 0.1 s of leaving the ground; setting airtime
             // to 1 blocks a second jump.
-            if (frameOnAir <= 0.1f && Input.GetButton("Jump") && jumpCd <= 0)
+            if (airTime <= 0.1f && Input.GetButton("Jump") && jumpCd <= 0)
             {
                 if (!GameObject.Find("jumpSound").GetComponent<AudioSource>().isPlaying)
                 {
                     GameObject.Find("jumpSound").GetComponent<AudioSource>().Play();
                 }
-                frameOnAir = 1;
+                airTime = 1;
                 GetComponent<Rigidbody>().velocity += Vector3.up * jump;
                 GetComponentInChildren<Animator>().SetTrigger("jump");
                 jumpCd = 60;
