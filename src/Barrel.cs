@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Marks a barrel as burnable; nothing in these files reads the flag.
+/// Marks a barrel as burnable: a slash leaves it whole, and only a fireball breaks it.
 /// </summary>
 public class Barrel : MonoBehaviour
 {

@@ -36,8 +36,7 @@ public class Teleport : MonoBehaviour
 
         if(changeMap)
         {
-            Color currentcolor = fader.GetComponent<Image>().color; //changement de scene
-            if(currentcolor.a>=1){
+            if(fader.GetComponent<Image>().color.a>=1){ //changement de scene
                 Time.timeScale = 1;
                 // Reloads the current scene. The target map and spawn are only stored in
                 // PlayerPrefs.
